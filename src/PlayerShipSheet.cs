@@ -1,0 +1,19 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty component with no behaviour yet.
+/// </summary>
+public class PlayerShipSheet : MonoBehaviour
+{
+   
+   
+   private void Start()
+   {
+      
+   }
+
+   private void Update()
+   {
+      
+   }
+}
