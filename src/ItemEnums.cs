@@ -1,4 +1,3 @@
-using Assets.Scripts.BaseInfo;
 using UnityEngine;
 using UnityEngine.UIElements;
 

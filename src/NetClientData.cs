@@ -24,7 +24,7 @@ public class NetClientData : MonoBehaviour
     /// The client is built when the component is created, before Awake runs, so DatabaseFrom can be
     /// resolved from it in Awake.
     /// </summary>
-    MongoClient ClientTo = new MongoClient("mongodb+srv://<username>:<password>@cluster0.example/SCOmainDB?retryWrites=true&w=majority");
+    MongoClient ClientTo = new MongoClient(Environment.GetEnvironmentVariable("MONGODB_URL") ?? "mongodb+srv://<username>:<password>@cluster0.example/SCOmainDB?retryWrites=true&w=majority");
 
     [Header("Preload Lists and constructors")]
     //preload lists and constructors
@@ -682,10 +682,10 @@ public class NetClientData : MonoBehaviour
 
                 // Updates the in-memory profile and the player's skill sheet so an online player
                 // sees the new training times without reloading.
+                var start = StartSkillUpgradeQueue[0];
                 MainThreadWorker.Uworker.AddJob(() =>
                 {
                     //update local document for current players
-                    var start = StartSkillUpgradeQueue[0];
                     foreach (NetPlayerProfile player in OnlineUsers) 
                     {
                         if (player.playerID == start.PlayerID) 
@@ -773,10 +773,10 @@ public class NetClientData : MonoBehaviour
                 var exists = await CollectionOf.Find(FilterDef).AnyAsync();
                 var DBElementFound = await DBElementSearch;
 
+                var start = FinishSkillUpgradeQueue[0];
                 MainThreadWorker.Uworker.AddJob(() =>
                 {
                     //update local document for current players
-                    var start = FinishSkillUpgradeQueue[0];
                     foreach (NetPlayerProfile player in OnlineUsers)
                     {
                         if (player.playerID == start.PlayerID)

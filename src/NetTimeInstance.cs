@@ -14,7 +14,7 @@ using MongoDB.Bson.Serialization.Serializers;
 public class NetTimeInstance : MonoBehaviour
 {
     public static NetTimeInstance GameClock;
-    private const string TIMEDATA_URL = "https://worldtimeapi.org/api/timezone/Etc/GMT";
+    private readonly string TIMEDATA_URL = Environment.GetEnvironmentVariable("TIMEDATA_URL") ?? "https://worldtimeapi.org/api/timezone/Etc/GMT";
     private bool IsTimeLoaded = false;
     public bool isTimeLoaded { get { return IsTimeLoaded; } set { IsTimeLoaded = value; } }
     [SerializeField]

@@ -103,8 +103,9 @@ public class PlayerSkill : ScriptableObject, ISerializationCallbackReceiver
 
     
     /// <summary>
-    /// unlockTypes must not be null and is only counted in the log. NSkillType must name a
-    /// SkillType member, case-sensitive, or Enum.Parse throws; a numeric string is also accepted.
+    /// unlockTypes must not be null and is only counted in the log. NSkillType and NSkillClass must
+    /// name a SkillType and a SkillClass member, case-sensitive, or Enum.Parse throws; a numeric
+    /// string is also accepted.
     /// </summary>
     public void ServerPassInConstructionValues(string newID, bool[] unlockTypes, string NSkillType, string NSkillClass, List<PrerequisiteSkills> NpreCSkills, string NSkillName, bool Ndisc, bool Nlock, string Nlocklvl, float Nmulti, float NupgradeBase, int Ncurrlvl, string NupgradeStart, string Nupgradefinish, string NDescription)
     {
@@ -121,6 +122,7 @@ public class PlayerSkill : ScriptableObject, ISerializationCallbackReceiver
         IsDiscovered = Ndisc;
         IsUnlocked = Nlock;
         skillType = (SkillType)Enum.Parse(typeof(SkillType), NSkillType);
+        skillClass = (SkillClass)Enum.Parse(typeof(SkillClass), NSkillClass);
         // An empty string stores MaxLevel + 1 = 6. Any other text must be an integer or int.Parse
         // throws.
         if (Nlocklvl != "")

@@ -52,3 +52,10 @@ public struct ResourceTable
     public int Atmosphere;
     public int Water;
 }
+
+/// <summary>
+/// A change to a player's skill queue, taken by NetClientData.AddSkillQueueToQueue.
+/// </summary>
+public struct SkillQueueChange
+{
+}
