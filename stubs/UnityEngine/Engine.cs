@@ -73,6 +73,14 @@ namespace UnityEngine
         }
 
         public static void RegisterScene(string name, Action build) { SceneManager.s_Builders[name] = build; }
+
+        /// <summary>An object in no scene, as a prefab asset: it gets no lifecycle calls until cloned.</summary>
+        public static GameObject CreatePrefab(string name)
+        {
+            var go = new GameObject(name);
+            go.m_Scene = null;
+            return go;
+        }
         public static Scene LoadSceneAdditive(string name) { return new Scene(SceneManager.Load(name)); }
 
         public static void PressKey(KeyCode key) { Input.s_PendingKeys.Add(key); }
