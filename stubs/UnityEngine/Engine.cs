@@ -116,7 +116,7 @@ namespace UnityEngine
         }
 
         /// <summary>Each active object of the loaded scenes, as a tree, with its texts, slider values,
-        /// image fills and colours, and a scale other than one.</summary>
+        /// image fills and colours, animation state, and a position and scale other than the default.</summary>
         public static string Screen()
         {
             var sb = new StringBuilder();
@@ -138,7 +138,10 @@ namespace UnityEngine
                 if (c is UI.Text t) sb.Append(" \"").Append(t.text.Replace("\n", "\\n")).Append('"');
                 if (c is UI.Slider s) sb.Append(" slider=").Append(s.value.ToString("0.###"));
                 if (c is UI.Image i) sb.Append(" fill=").Append(i.fillAmount.ToString("0.###")).Append(" color=").Append(i.color);
+                if (c is Animator a && a.CurrentState != null) sb.Append(" animation=").Append(a.CurrentState);
             }
+            Vector3 at = go.transform.localPosition;
+            if (at.x != 0 || at.y != 0 || at.z != 0) sb.Append(" position=").Append(at);
             Vector3 scale = go.transform.localScale;
             if (scale.x != 1 || scale.y != 1 || scale.z != 1) sb.Append(" scale=").Append(scale);
             sb.AppendLine();
