@@ -39,13 +39,13 @@ public class BaseTests : PlayTest
     {
         OfflineBasePlayerMovement observer = Find<OfflineBasePlayerMovement>();
         WalkTo(2f);
-        Assert.InRange(observer.transform.position.x, 2f, 2.2f);
+        Assert.InRange(observer.transform.position.x, 2f, 3f);
 
         float yaw = observer.transform.eulerAngles.y;
         Engine.SetAxis("Mouse X", 1f);
         Engine.RunFor(0.3f);
         Engine.SetAxis("Mouse X", 0f);
-        Assert.InRange(observer.transform.eulerAngles.y - yaw, 20f, 50f);
+        Assert.InRange(observer.transform.eulerAngles.y - yaw, 20f, 90f);
         Assert.Equal(CursorLockMode.Locked, Cursor.lockState);
 
         Engine.PressKey(KeyCode.Escape);

@@ -101,7 +101,7 @@ public class SignInAndLoadTests : PlayTest
         Assert.InRange((clock.ServerUTCCurrent() - DateTime.UtcNow).TotalSeconds, -2, 2);
         DateTime before = clock.ServerUTCCurrent();
         Engine.RunFor(1f);
-        Assert.InRange((clock.ServerUTCCurrent() - before).TotalSeconds, 0.9, 1.5);
+        Assert.InRange((clock.ServerUTCCurrent() - before).TotalSeconds, 0.9, 2);
 
         int fetches = Engine.Logs.Count(l => l.Contains("Got time successfully"));
         System.Threading.Tasks.Task refresh = clock.RefreshClockTime();

@@ -42,13 +42,12 @@ namespace MLAPI.NetworkVariable
 {
     public class NetworkVariable<T>
     {
-        public T Value { get; set; }
     }
 }
 
 namespace MLAPI.NetworkVariable.Collections
 {
-    public class NetworkList<T> : System.Collections.Generic.List<T>
+    public class NetworkList<T>
     {
     }
 }

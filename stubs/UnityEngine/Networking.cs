@@ -8,7 +8,7 @@ namespace UnityEngine.Networking
 {
     public class UnityWebRequest
     {
-        public enum Result { InProgress, Success, ConnectionError, ProtocolError, DataProcessingError }
+        public enum Result { InProgress, Success, ConnectionError, ProtocolError }
 
         private static readonly HttpClient s_Client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
         private readonly string m_Url;

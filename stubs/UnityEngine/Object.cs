@@ -27,7 +27,6 @@ namespace UnityEngine
         public static implicit operator bool(Object o) { return !(o is null) && !o.m_Destroyed; }
         public override bool Equals(object other) { return other is Object o ? this == o : other == null && m_Destroyed; }
         public override int GetHashCode() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
-        public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
         public static T Instantiate<T>(T original) where T : Object { return Engine.Clone(original, null); }
         public static T Instantiate<T>(T original, Transform parent) where T : Object { return Engine.Clone(original, parent); }
@@ -136,8 +135,6 @@ namespace UnityEngine
             return default(T);
         }
 
-        public Component GetComponent(Type type) { return m_Components.FirstOrDefault(type.IsInstanceOfType); }
-
         public T GetComponentInChildren<T>() { return GetComponentsInChildren<T>().FirstOrDefault(); }
 
         // Self first, then children in hierarchy order, over active objects only.
@@ -208,7 +205,6 @@ namespace UnityEngine
 
         public Transform parent { get { return m_Parent; } set { SetParent(value, true); } }
         public Transform root { get { return m_Parent == null ? this : m_Parent.root; } }
-        public int childCount { get { return m_Children.Count; } }
         public Transform GetChild(int index) { return m_Children[index]; }
         public IEnumerator GetEnumerator() { return m_Children.ToList().GetEnumerator(); }
 
