@@ -2,6 +2,7 @@
 // database and time replacements on free loopback ports. The engine stand-in holds global state,
 // so tests run one at a time.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using MongoDB.Bson;
 using MongoDB.Driver;
@@ -35,6 +36,11 @@ public abstract class PlayTest : IDisposable
     protected IMongoCollection<BsonDocument> Collection(string name)
     {
         return new MongoClient(Db.ConnectionString).GetDatabase("SCOmainDB").GetCollection<BsonDocument>(name);
+    }
+
+    protected List<BsonDocument> Stored(string collection)
+    {
+        return Collection(collection).Find(new BsonDocument()).ToList();
     }
 
     protected static T Find<T>() where T : Object { return Object.FindObjectOfType<T>(); }

@@ -39,7 +39,7 @@ public class SignInAndLoadTests : PlayTest
         Assert.False(Hierarchy("MasterSceneContainer").activeSelf);
         Assert.Equal("PlanetarySelection", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
 
-        BsonDocument user = Db.Documents("SCOmainDB", "users").Single();
+        BsonDocument user = Stored("users").Single();
         Assert.Equal("P1", user["playerid"].AsString);
         Assert.Equal("Alice", user["username"].AsString);
         Assert.Equal("0", user["Rhodium"].AsString);
@@ -48,7 +48,7 @@ public class SignInAndLoadTests : PlayTest
         Assert.Equal("Alice", profile.premimDetails.playerusername);
         Assert.Same(Sheet.mySkills, profile.currentSkills);
         Assert.All(Sheet.mySkills, s => Assert.Equal("P1", s.ownerID));
-        foreach (BsonDocument game in Db.Documents("SCOmainDB", "gameskills"))
+        foreach (BsonDocument game in Stored("gameskills"))
         {
             PlayerSkill skill = Skill(game["skillname"].AsString);
             Assert.Equal(game["skilltype"].AsString, skill.skillType.ToString());
@@ -69,7 +69,7 @@ public class SignInAndLoadTests : PlayTest
             SkillDocument("P2", "Basic Piloting", "1", start.ToString(), finish.ToString()) });
 
         Load("P2", "Bob");
-        Assert.Single(Db.Documents("SCOmainDB", "users"));
+        Assert.Single(Stored("users"));
         PlayerAccountAndPremiumStats stats = NetClientData.ClientDB.onlineUsers.Single().premimDetails;
         Assert.True(stats.premium);
         Assert.True(stats.donor);

@@ -80,7 +80,7 @@ public class SkillTests : PlayTest
 
         // Saved: the start inserts the player's document, the finish stores the level and clears the times.
         Until(() => NetClientData.ClientDB.finishSkillUpgradeQueue.Count == 0 && NetClientData.ClientDB.startSkillUpgradeQueue.Count == 0);
-        BsonDocument saved = Db.Documents("SCOmainDB", "userskills").Single();
+        BsonDocument saved = Stored("userskills").Single();
         Assert.Equal("P1", saved["ownerid"].AsString);
         Assert.Equal("Basic Piloting", saved["skillname"].AsString);
         Assert.Equal("1", saved["currentlevel"].AsString);
@@ -112,13 +112,13 @@ public class SkillTests : PlayTest
 
         // First save: the start updates the document; the finish with no document goes to the tail.
         Until(() => NetClientData.ClientDB.finishSkillUpgradeQueue.First().SkillName == "Haggling");
-        BsonDocument haggling = Db.Documents("SCOmainDB", "userskills").Single();
+        BsonDocument haggling = Stored("userskills").Single();
         Assert.Equal(start.NewUpgradeFinish.ToString(), haggling["upgradefinishtime"].AsString);
         Assert.Equal(new[] { "Haggling", "Astrometrics" }, NetClientData.ClientDB.finishSkillUpgradeQueue.Select(f => f.SkillName).ToArray());
 
         Until(() => NetClientData.ClientDB.finishSkillUpgradeQueue.Count == 1);
         Assert.Equal("Astrometrics", NetClientData.ClientDB.finishSkillUpgradeQueue.Single().SkillName);
-        Assert.Equal("1", Db.Documents("SCOmainDB", "userskills").Single()["currentlevel"].AsString);
+        Assert.Equal("1", Stored("userskills").Single()["currentlevel"].AsString);
         Assert.Equal(start.NewUpgradeStart, Skill("Haggling").upgradeStartTime);
         Assert.DoesNotContain(Engine.Logs, l => l.StartsWith("Exception"));
     }

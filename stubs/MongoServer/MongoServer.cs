@@ -37,12 +37,6 @@ namespace MongoServer
             Task.Run(AcceptLoop);
         }
 
-        /// <summary>The stored documents of database.collection (a copy).</summary>
-        public List<BsonDocument> Documents(string database, string collection)
-        {
-            lock (m_Collections) return Collection(database + "." + collection).Select(d => d.DeepClone().AsBsonDocument).ToList();
-        }
-
         private List<BsonDocument> Collection(string ns)
         {
             if (!m_Collections.TryGetValue(ns, out List<BsonDocument> docs)) m_Collections[ns] = docs = new List<BsonDocument>();
