@@ -52,7 +52,7 @@ namespace MongoServer
                 TcpClient client;
                 try { client = await m_Listener.AcceptTcpClientAsync(); }
                 catch (Exception) { return; }
-                _ = Task.Run(() => Serve(client));
+                new Thread(() => Serve(client)) { IsBackground = true }.Start();
             }
         }
 
