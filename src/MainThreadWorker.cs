@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -10,7 +11,7 @@ internal class MainThreadWorker : MonoBehaviour
 {
     internal static MainThreadWorker Uworker;
     
-    Queue<Action>UJobs = new Queue<Action>();
+    ConcurrentQueue<Action>UJobs = new ConcurrentQueue<Action>();
 
     void Awake()
     {
@@ -23,15 +24,15 @@ internal class MainThreadWorker : MonoBehaviour
     {
         // Drains everything queued before this frame; a job that throws stops the rest until the
         // next frame.
-        while (UJobs.Count > 0)
+        while (UJobs.TryDequeue(out Action job))
         {
-            UJobs.Dequeue().Invoke();
+            job.Invoke();
         }
     }
 
     internal void AddJob(Action newJob)
     {
-        // Queue is not synchronized, so callers on other threads share it without locking.
+        // The queue is thread-safe, so callers on other threads may add jobs while Update drains it.
         UJobs.Enqueue(newJob);
         Debug.Log("added a job!");
     }
