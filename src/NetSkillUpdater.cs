@@ -41,8 +41,8 @@ public class NetSkillUpdater : MonoBehaviour
         NetClientData profileData = GetComponent<NetClientData>();
 
 
-        // A default DateTime is the marker for "no upgrade started", so only a skill whose start
-        // time still equals it can begin training.
+        // A default DateTime is the marker for "no upgrade started", so only a skill whose stored
+        // start time on the profile still equals it can begin training.
         DateTime NewDefault;
         NewDefault = new DateTime();
         // The search over online users runs on a worker thread, but the matching work is queued
@@ -60,11 +60,10 @@ public class NetSkillUpdater : MonoBehaviour
                             if (NP.currentSkills[s].skillName == requestSkill.skillName)
                             {
                                 Debug.Log("Matching skills found!");
-                                if (requestSkill.upgradeStartTime == NewDefault)
+                                if (NP.currentSkills[s].upgradeStartTime == NewDefault)
                                 {
                                     // The internet time is refreshed before the start time is
-                                    // stamped; RefreshClockTime only queues the fetch, so
-                                    // currentDateAndTime may still be the previous value here.
+                                    // stamped; RefreshClockTime completes once the fetch has run.
                                     await NetTimeInstance.GameClock.RefreshClockTime();
                                     //This is the main core upgrade update script.
                                     Debug.Log("Updating dateTime check");

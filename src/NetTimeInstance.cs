@@ -46,7 +46,7 @@ public class NetTimeInstance : MonoBehaviour
     // Fetch Server Time through Http
     private async Task GetUTCFromHTTPS()
     {
-        UnityWebRequest TimeRequest = UnityWebRequest.Get(TIMEDATA_URL);
+        using UnityWebRequest TimeRequest = UnityWebRequest.Get(TIMEDATA_URL);
         Debug.Log("Fetching HTTPS driven time TYP OF: UTC.");
         UnityWebRequestAsyncOperation Operation = TimeRequest.SendWebRequest();
         // Polls the request each frame without blocking the main thread.
@@ -89,7 +89,10 @@ public class NetTimeInstance : MonoBehaviour
     }
     public async Task RefreshClockTime()
     {
-        await Task.Run(() => { MainThreadWorker.Uworker.AddJob(async () => { await GetUTCFromHTTPS(); }); });
+        // Completes when the fetch queued on the main thread has finished, not when it is queued.
+        var fetch = new TaskCompletionSource<Task>();
+        await Task.Run(() => { MainThreadWorker.Uworker.AddJob(() => { fetch.SetResult(GetUTCFromHTTPS()); }); });
+        await await fetch.Task;
     }
 
     //time trigger event change function here.

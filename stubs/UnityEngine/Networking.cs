@@ -6,7 +6,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine.Networking
 {
-    public class UnityWebRequest
+    public class UnityWebRequest : IDisposable
     {
         public enum Result { InProgress, Success, ConnectionError, ProtocolError }
 
@@ -18,6 +18,9 @@ namespace UnityEngine.Networking
         public static UnityWebRequest Get(string uri) { return new UnityWebRequest(uri); }
         public Result result { get; private set; }
         public DownloadHandler downloadHandler { get; } = new DownloadHandler();
+
+        /// <summary>The engine frees the request's native buffers here; this one has none.</summary>
+        public void Dispose() { }
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
