@@ -13,8 +13,7 @@ public class SCOLoaderCS : MonoBehaviour
 {
 
     /// <summary>
-    /// This flag and ToSceneCheck are cleared only when both are set, so a half that succeeded
-    /// stays set into the next call.
+    /// This flag and ToSceneCheck are cleared at the start of each HandleSceneChangeHierarchy call.
     /// </summary>
     private bool FromSceneCheck;
 
@@ -215,6 +214,8 @@ public class SCOLoaderCS : MonoBehaviour
             current = 0.85f;
         });
 
+        // The profile and bases are built, and any exception of theirs rethrown, before finalizing.
+        await taskC;
         current = 0.85f;
 
         TaskingLoadTxt.text = ("Finalizing...");
@@ -256,6 +257,8 @@ public class SCOLoaderCS : MonoBehaviour
     /// </summary>
     public bool HandleSceneChangeHierarchy(Scene fromScene, Scene ToScene)
     {
+        FromSceneCheck = false;
+        ToSceneCheck = false;
         if (fromScene == SceneManager.GetActiveScene())
         {
             GameObject[] rootObjects1 = SceneManager.GetActiveScene().GetRootGameObjects();
