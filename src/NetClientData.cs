@@ -39,7 +39,7 @@ public class NetClientData : MonoBehaviour
     [SerializeField] private List<PlayerBase> LoadedUserBases = new List<PlayerBase>();
 
     [HeaderAttribute("Lists of assets loaded from database")]
-    [SerializeField] private PlayerAccountAndPremiumStats TempStatContainer;
+    private readonly Dictionary<string, PlayerAccountAndPremiumStats> TempStatContainer = new Dictionary<string, PlayerAccountAndPremiumStats>();
 
     //Client based Skill lists
     public readonly List<LockedSkill> LockedPSlist = new List<LockedSkill>();
@@ -52,6 +52,7 @@ public class NetClientData : MonoBehaviour
     public float CountDownTime;
     public int TaskLimit;
     private int TasksLeft;
+    private Task SaveInProgress;
 
     #region
     public List<NetPlayerProfile> onlineUsers { get => OnlineUsers; set => OnlineUsers = value; }
@@ -98,9 +99,10 @@ public class NetClientData : MonoBehaviour
     {
         // When the delay runs out, a save is started and the countdown restarts at once. The next
         // save is timed from when this one started, not from when it finished. For example, with a
-        // 30 s delay and a 5 s save, the next save starts 25 s after this one ends.
+        // 30 s delay and a 5 s save, the next save starts 25 s after this one ends. A save that
+        // outlasts the delay holds the next one back until it has finished.
         CountDownTime -= Time.deltaTime;
-        if (CountDownTime <= 0)
+        if (CountDownTime <= 0 && (SaveInProgress == null || SaveInProgress.IsCompleted))
         {
             StartCoroutine(WaitForDataSave());
             CountDownTime = ServerSavePauseDelay;
@@ -110,15 +112,18 @@ public class NetClientData : MonoBehaviour
 
     /// <summary>
     /// Polls the save task once per frame so the main thread never blocks on database I/O. It only
-    /// logs; exceptions from the task are not read here.
+    /// logs; a failed save logs its exception instead of "SaveFinished".
     /// </summary>
     IEnumerator WaitForDataSave() 
     {
-        var task = SaveDataQueues();
+        var task = SaveInProgress = SaveDataQueues();
         Debug.Log("Starting save.");
         yield return new WaitUntil(() => task.IsCompleted);
 
-        Debug.Log("SaveFinished, Next server save in, " + CountDownTime);
+        if (task.IsFaulted)
+            Debug.LogException(task.Exception);
+        else
+            Debug.Log("SaveFinished, Next server save in, " + CountDownTime);
     }
 
     /// <summary>
@@ -139,7 +144,7 @@ public class NetClientData : MonoBehaviour
     //account literal stuff
     private async Task<Task> FetchAccountData(object source, string IDcheck) 
     {
-        CollectionOf = DatabaseFrom.GetCollection<BsonDocument>("users");
+        var CollectionOf = DatabaseFrom.GetCollection<BsonDocument>("users");
         var userProfilesSearch = CollectionOf.FindAsync(new BsonDocument());
         var userProfiles = await userProfilesSearch;
 
@@ -155,8 +160,8 @@ public class NetClientData : MonoBehaviour
 
         if (exists) 
         {
-            // Every document whose playerid matches overwrites TempStatContainer, so if there are
-            // duplicates the last one in the scan wins.
+            // Every document whose playerid matches overwrites this player's TempStatContainer
+            // entry, so if there are duplicates the last one in the scan wins.
             foreach (BsonDocument doc in userProfiles.ToList()) 
             {
                 if (doc.GetValue("playerid").AsString == IDcheck)
@@ -185,7 +190,7 @@ public class NetClientData : MonoBehaviour
                     // accounts write "0" so this parse succeeds on their next login.
                     NetPremiumStats.rhodiumVaultAmmount = float.Parse(doc.GetValue("Rhodium").AsString);
 
-                    TempStatContainer = NetPremiumStats;
+                    TempStatContainer[IDcheck] = NetPremiumStats;
                     NetPremiumStats = new PlayerAccountAndPremiumStats();
                 }
             } 
@@ -218,7 +223,7 @@ public class NetClientData : MonoBehaviour
 
             // TempStatContainer is filled before the insert is awaited, so the stats are set even
             // if the insert then throws.
-            TempStatContainer = NetPremiumStats;
+            TempStatContainer[IDcheck] = NetPremiumStats;
             //add user to database
             await CollectionOf.InsertOneAsync(NewPlayerProfile);
         }
@@ -265,15 +270,12 @@ public class NetClientData : MonoBehaviour
                     }
                 }
                 NewProfile.premimDetails = new PlayerAccountAndPremiumStats();
-                // The profile holds the same stats object that TempStatContainer points at.
-                // FetchAccountData for this same player must therefore have finished last, or the
-                // profile gets another player's stats.
-                NewProfile.premimDetails = TempStatContainer;
+                // The profile takes the stats that FetchAccountData stored for this player's ID.
+                NewProfile.premimDetails = TempStatContainer[newID];
                 OnlineUsers.Add(NewProfile);
 
-                // After this job the list is null, so anything touching LoadedUserSkills
-                // afterwards, including this method's count check, needs it reassigned first.
-                LoadedUserSkills = null;
+                // After this job the list starts empty again for the next player's load.
+                LoadedUserSkills = new List<PlayerSkill>();
 
                 // Only a GameObject target gets its PlayerSkillSheet populated. Other targets keep
                 // the profile without a sheet.
@@ -299,7 +301,7 @@ public class NetClientData : MonoBehaviour
     private async Task<Task> LoadUserSkillsFromDB(string forID) 
     {
         Debug.Log("starting LUSFDB");
-        CollectionOf = DatabaseFrom.GetCollection<BsonDocument>("userskills");
+        var CollectionOf = DatabaseFrom.GetCollection<BsonDocument>("userskills");
 
         var AllSkillsTask = CollectionOf.FindAsync(new BsonDocument());
         var AllSkillsFound = await AllSkillsTask;
@@ -324,7 +326,7 @@ public class NetClientData : MonoBehaviour
         // component lifetime.
         if (GameSkillsBulkData.Count <= 0) 
         {
-            CollectionOf = DatabaseFrom.GetCollection<BsonDocument>("gameskills");
+            var CollectionOf = DatabaseFrom.GetCollection<BsonDocument>("gameskills");
             var AllGameSkillslook = CollectionOf.FindAsync(new BsonDocument());
             var AllGameSkilsFound = await AllGameSkillslook;
 
@@ -374,7 +376,7 @@ public class NetClientData : MonoBehaviour
                     for (int ps = 0; ps < PlayerSkillBulkData.Count; ps++)
                     {
                         //only create user skills from database.
-                        if (PlayerSkillBulkData[ps].GetValue("skillname") == GameSkillsBulkData[gs].GetValue("skillname"))
+                        if (PlayerSkillBulkData[ps].GetValue("skillname") == GameSkillsBulkData[gs].GetValue("skillname") && PlayerSkillBulkData[ps].GetValue("ownerid").AsString == newID)
                         {
                             PlayerSkill NewSkill = ScriptableObject.CreateInstance<PlayerSkill>();
                             // Lock flags are always ordered quest, donor, premium. The switch
@@ -412,8 +414,8 @@ public class NetClientData : MonoBehaviour
 
                             LoadedUserSkills.Add(NewSkill);
                             match = true;
-                            // Only the first player document with this skill name is used, so
-                            // duplicate documents for one skill are ignored.
+                            // Only the first of this player's documents with this skill name is
+                            // used, so duplicate documents for one skill are ignored.
                             break;
                         }
 
@@ -473,6 +475,7 @@ public class NetClientData : MonoBehaviour
             //make custom game/user skills
             //pull from game bulk data 
 
+            List<PlayerSkill> builtGameSkills = new List<PlayerSkill>(LoadedGameSkills);
             if (LoadedGameSkills.Count < GameSkillsBulkData.Count)
             {
                 //loop to build game skills
@@ -562,10 +565,10 @@ public class NetClientData : MonoBehaviour
                 }
             }
 
-            // This loop reads LoadedGameSkills as it is when the method is called. Entries added
-            // by the queued jobs above are not there yet, so on the very first build this loop
-            // covers only skills that were loaded earlier.
-            foreach (PlayerSkill GS in LoadedGameSkills) 
+            // This loop reads the copy of LoadedGameSkills taken when the method was called, so
+            // entries added by the queued jobs above are not in it, and on the very first build
+            // this loop covers only skills that were loaded earlier.
+            foreach (PlayerSkill GS in builtGameSkills) 
             {
                 Debug.Log("this is getting run.");
                 MainThreadWorker.Uworker.AddJob(() =>
@@ -609,14 +612,13 @@ public class NetClientData : MonoBehaviour
 
 
 
-                    // Type and class are passed as fixed literal strings. The other values are
-                    // copied from the catalogue skill.
+                    // Every value is copied from the catalogue skill.
                     NewUserSkill.ServerPassInConstructionValues
                                 (
                                     newID,
                                     skillLocks,
-                                    "skillType",
-                                    "skillClass",
+                                    GS.skillType.ToString(),
+                                    GS.skillClass.ToString(),
                                     reqs,
                                     GS.skillName,
                                     GS.isDiscovered,
@@ -644,7 +646,7 @@ public class NetClientData : MonoBehaviour
     public void AddSkillUpgradeToQueue(SkillUpgradeStart newskillUpgradeStart) 
     {
         // Entries are only queued here. They reach the database on the next timed save.
-        StartSkillUpgradeQueue.Add(newskillUpgradeStart);
+        lock (StartSkillUpgradeQueue) StartSkillUpgradeQueue.Add(newskillUpgradeStart);
         Debug.Log("New skill upgrade request added to server.");
     }
     public void AddSkillPauseToQueue(SkillUpgradeStart newSkillUpgradePause) 
@@ -657,7 +659,7 @@ public class NetClientData : MonoBehaviour
     }
     public void AddSkillUpgradeFinishedToQueue(SkillUpgradeFinish newFinishedSkill) 
     {
-        FinishSkillUpgradeQueue.Add(newFinishedSkill);
+        lock (FinishSkillUpgradeQueue) FinishSkillUpgradeQueue.Add(newFinishedSkill);
         Debug.Log("Added a SF");
     }
 
@@ -673,7 +675,7 @@ public class NetClientData : MonoBehaviour
             {
                 
                 Debug.Log("Searching Through DB.");
-                CollectionOf = DatabaseFrom.GetCollection<BsonDocument>("userskills");
+                var CollectionOf = DatabaseFrom.GetCollection<BsonDocument>("userskills");
                 var Builder = Builders<BsonDocument>.Filter;
                 var FilterDef = Builder.Eq("ownerid", StartSkillUpgradeQueue[0].PlayerID) & Builder.Eq("skillname", StartSkillUpgradeQueue[0].SkillName);
                 var DBElementSearch = CollectionOf.FindAsync(FilterDef);
@@ -727,14 +729,15 @@ public class NetClientData : MonoBehaviour
                     // name, including duplicates.
                     var UpdateSkillStart = CollectionOf.UpdateMany(FilterDef, UpdateFilters);
 
-                    StartSkillUpgradeQueue.RemoveAt(0);
+                    lock (StartSkillUpgradeQueue) StartSkillUpgradeQueue.RemoveAt(0);
                 }
                 else if (!exists) 
                 {
                     Debug.Log("Query Empty!");
                     // A start for a skill with no document creates one, but only if the name
-                    // exists in the game catalogue. If no name matches, the entry stays at the
-                    // head and is retried on every save.
+                    // exists in the game catalogue. If no name matches, the entry is moved to the
+                    // tail, so the starts behind it proceed and it is retried later.
+                    bool saved = false;
                     for (int i = 0; i < GameSkillsBulkData.Count; i++)
                     {
                         Debug.Log("Indexing through game skills for 2nd validation call");
@@ -755,8 +758,17 @@ public class NetClientData : MonoBehaviour
 
                             await CollectionOf.InsertOneAsync(NewPlayerSkill);
                             Debug.Log("Skill is added to database!!");
-                            StartSkillUpgradeQueue.RemoveAt(0);
+                            lock (StartSkillUpgradeQueue) StartSkillUpgradeQueue.RemoveAt(0);
+                            saved = true;
                             break;
+                        }
+                    }
+                    if (!saved)
+                    {
+                        lock (StartSkillUpgradeQueue)
+                        {
+                            StartSkillUpgradeQueue.Add(StartSkillUpgradeQueue[0]);
+                            StartSkillUpgradeQueue.RemoveAt(0);
                         }
                     }
                     Debug.Log("Adding skill to players database!");
@@ -766,7 +778,7 @@ public class NetClientData : MonoBehaviour
             if (FinishSkillUpgradeQueue.Count > 0) 
             {
                 Debug.Log("Searching Through DB.");
-                CollectionOf = DatabaseFrom.GetCollection<BsonDocument>("userskills");
+                var CollectionOf = DatabaseFrom.GetCollection<BsonDocument>("userskills");
                 var Builder = Builders<BsonDocument>.Filter;
                 var FilterDef = Builder.Eq("ownerid", FinishSkillUpgradeQueue[0].PlayerID) & Builder.Eq("skillname", FinishSkillUpgradeQueue[0].SkillName);
                 var DBElementSearch = CollectionOf.FindAsync(FilterDef);
@@ -813,15 +825,18 @@ public class NetClientData : MonoBehaviour
 
                     var UpdateSkillStart = CollectionOf.UpdateMany(FilterDef, UpdateFilters);
 
-                    FinishSkillUpgradeQueue.RemoveAt(0);
+                    lock (FinishSkillUpgradeQueue) FinishSkillUpgradeQueue.RemoveAt(0);
                 }
                 else 
                 {
                     // A finish with no matching document is moved to the tail instead of being
                     // dropped, so other finishes can proceed and it is retried later.
                     Debug.Log("Skill is null! moving to end of Queue!");
+                    lock (FinishSkillUpgradeQueue)
+                    {
                     FinishSkillUpgradeQueue.Add(FinishSkillUpgradeQueue[0]);
                     FinishSkillUpgradeQueue.RemoveAt(0);
+                    }
                 }
             }
             
