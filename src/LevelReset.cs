@@ -6,12 +6,11 @@ using UnityEngine.SceneManagement;
 public class LevelReset : MonoBehaviour, IPointerClickHandler
 {
     /// <summary>
-    /// GetSceneAt counts currently loaded scenes, not build order, so this reloads the first loaded
-    /// scene.
+    /// Loads the scene at build index 0, whichever scenes are loaded now.
     /// </summary>
     public void OnPointerClick(PointerEventData data)
     {
         //Send you to the first Scene in the list attached to the Scene (your Menu screen)
-        SceneManager.LoadScene(SceneManager.GetSceneAt(0).name);
+        SceneManager.LoadScene(0);
     }
 }

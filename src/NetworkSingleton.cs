@@ -40,12 +40,11 @@ public class NetworkSingleton : MonoBehaviour
             NetworkSingleton[] FoundNetObjects = FindObjectsOfType<NetworkSingleton>();
             for (int x = 0; x < FoundNetObjects.Length; x++)
             {
-                if (FoundNetObjects[x].myID == myID)
+                if (FoundNetObjects[x] != this && FoundNetObjects[x].myID == myID)
                 {
-                    // Destroy only takes effect at end of frame, so the lines after the loop still
-                    // run for this instance.
+                    // Another instance holds the ID: this copy is destroyed and not kept.
                     Destroy(this.gameObject);
-                    break;
+                    return;
                 }
             }
             

@@ -47,9 +47,9 @@ public class OfflineBasePlayerMovement : MonoBehaviour
     {
         if (Input.GetKeyDown(KeyCode.Escape))
         {
-            // The two panels are always set opposite, and isGUIWindowOpened records which one is
-            // showing.
-            if (isGUIWindowOpened == false)
+            // The two panels are always set opposite. Which one is showing decides the swap, since
+            // isGUIWindowOpened is also set by an open room window.
+            if (OfflinePlayerBaseMenu.activeSelf == false)
             {
                 OfflinePlayerBaseMenuEscBody.SetActive(false);
                 OfflinePlayerBaseMenu.SetActive(true);

@@ -118,6 +118,7 @@ public class PlayerSkill : ScriptableObject, ISerializationCallbackReceiver
             }
         }
         
+        ReqUnlockSkills = NpreCSkills;
         SkillName = NSkillName;
         IsDiscovered = Ndisc;
         IsUnlocked = Nlock;

@@ -72,7 +72,11 @@ namespace UnityEngine
             return value is IList list && value.GetType().IsGenericType ? Activator.CreateInstance(value.GetType(), list) : value;
         }
 
-        public static void RegisterScene(string name, Action build) { SceneManager.s_Builders[name] = build; }
+        public static void RegisterScene(string name, Action build)
+        {
+            if (!SceneManager.s_Builders.ContainsKey(name)) SceneManager.s_BuildOrder.Add(name);
+            SceneManager.s_Builders[name] = build;
+        }
 
         /// <summary>An object in no scene, as a prefab asset: it gets no lifecycle calls until cloned.</summary>
         public static GameObject CreatePrefab(string name)

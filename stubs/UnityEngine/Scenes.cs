@@ -38,6 +38,8 @@ namespace UnityEngine.SceneManagement
     public static class SceneManager
     {
         internal static readonly Dictionary<string, Action> s_Builders = new Dictionary<string, Action>();
+        /// <summary>The build settings' scene list: the scenes in the order the host registered them.</summary>
+        internal static readonly List<string> s_BuildOrder = new List<string>();
         internal static readonly List<Scene.Data> s_Loaded = new List<Scene.Data>();
         internal static readonly Scene.Data s_DontDestroy = new Scene.Data("DontDestroyOnLoad") { loaded = true };
         internal static Scene.Data s_Active;
@@ -68,6 +70,8 @@ namespace UnityEngine.SceneManagement
             if (!s_Builders.ContainsKey(sceneName)) throw new ArgumentException("Scene '" + sceneName + "' couldn't be loaded because it has not been added to the build settings");
             Engine.s_PendingLoad = sceneName;
         }
+
+        public static void LoadScene(int sceneBuildIndex) { LoadScene(s_BuildOrder[sceneBuildIndex]); }
 
         internal static Scene.Data Load(string name)
         {
