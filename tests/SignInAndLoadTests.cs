@@ -1,5 +1,7 @@
 using System;
 using System.Linq;
+using System.Reflection;
+using System.Threading.Tasks;
 using System.Text.RegularExpressions;
 using MongoDB.Bson;
 using MongoDB.Driver;
@@ -56,6 +58,13 @@ public class SignInAndLoadTests : PlayTest
             Assert.Equal(int.Parse(game["levellock"].AsString), skill.levelLock);
             Assert.Equal(0, skill.currentLevel);
         }
+
+        // A second new player, built from the catalogue that the first load made.
+        NetClientData.ClientDB.ConstructGameSkills("P4");
+        Until(() => NetClientData.ClientDB.loadedUserSkills.Count == 6);
+        Assert.All(NetClientData.ClientDB.loadedUserSkills, s => Assert.Equal("P4", s.ownerID));
+        Assert.Equal(Sheet.mySkills.Select(s => s.skillType + " " + s.skillClass),
+            NetClientData.ClientDB.loadedUserSkills.Select(s => s.skillType + " " + s.skillClass));
     }
 
     [Fact]
@@ -87,6 +96,38 @@ public class SignInAndLoadTests : PlayTest
         Assert.Same(Skill("Basic Piloting"), training.myFocus);
     }
 
+    [Fact]
+    public void EachOfTwoReturningPlayersGetsTheirOwnSkillsAndStats()
+    {
+        Collection("users").InsertMany(new[] { UserDocument("P2", "Bob", "40"), UserDocument("P3", "Carol", "7") });
+        Collection("userskills").InsertMany(new[] { SkillDocument("P2", "Haggling", "2", "", ""), SkillDocument("P3", "Haggling", "4", "", "") });
+        NetClientData server = NetClientData.ClientDB;
+        GameObject panel = Game.Find("PlayerPanel");
+
+        // Both account loads finish before either profile is built, as with two players signing in together.
+        Task bob = server.LoadAllFromDB(panel, "P2");
+        Until(() => bob.IsCompleted);
+        Task carol = server.LoadAllFromDB(panel, "P3");
+        Until(() => carol.IsCompleted);
+        foreach (string id in new[] { "P2", "P3" })
+        {
+            server.ConstructGameSkills(id);
+            server.CreatePlayerOnlineProfile(panel, id);
+            Until(() => server.onlineUsers.Any(p => p.playerID == id));
+        }
+
+        NetPlayerProfile[] profiles = server.onlineUsers.ToArray();
+        Assert.Equal(new[] { 40f, 7f }, profiles.Select(p => p.premimDetails.rhodiumVaultAmmount));
+        Assert.Equal(new[] { 2, 4 }, profiles.Select(p => p.currentSkills.Single(s => s.skillName == "Haggling").currentLevel));
+        Assert.All(profiles[1].currentSkills, s => Assert.Equal("P3", s.ownerID));
+    }
+
+    private static BsonDocument UserDocument(string id, string name, string rhodium)
+    {
+        return new BsonDocument { { "playerid", id }, { "username", name }, { "premiumuser", false }, { "donor", false },
+            { "vip", "0" }, { "donoramount", "0" }, { "Rhodium", rhodium }, { "premiumexpiredate", "" } };
+    }
+
     internal static BsonDocument SkillDocument(string owner, string name, string level, string start, string finish)
     {
         return new BsonDocument { { "ownerid", owner }, { "skillname", name }, { "currentlevel", level }, { "paused", false },
@@ -106,6 +147,7 @@ public class SignInAndLoadTests : PlayTest
         int fetches = Engine.Logs.Count(l => l.Contains("Got time successfully"));
         System.Threading.Tasks.Task refresh = clock.RefreshClockTime();
         Until(() => refresh.IsCompleted);
+        Assert.Equal(fetches + 1, Engine.Logs.Count(l => l.Contains("Got time successfully")));
         clock.SetNewEventTime(30f);
         Until(() => Engine.Logs.Count(l => l.Contains("Got time successfully")) == fetches + 2);
         Assert.InRange((clock.newEventDateTime - DateTime.UtcNow).TotalSeconds, 28, 32);
@@ -128,6 +170,31 @@ public class SignInAndLoadTests : PlayTest
         Assert.Equal("MasterSceneContainer", Game.Find("NetworkManager").scene.name);
         PlayerEnginePersistent first = PlayerEnginePersistent.iInstance;
         Assert.Equal("DontDestroyOnLoad", first.gameObject.scene.name);
+
+        // A later copy is destroyed while the first lives, and kept once the first is gone.
+        NetworkSingleton copy = new GameObject("Copy").AddComponent<NetworkSingleton>();
+        Engine.Frame();
+        Assert.True(copy == null);
+        Assert.Empty(NetworkSingleton.PersistentNetObjects);
+        Object.Destroy(Game.Find("NetworkManager"));
+        Engine.Frame();
+        NetworkSingleton second = new GameObject("Second").AddComponent<NetworkSingleton>();
+        Engine.Frame();
+        Assert.Same(second, NetworkSingleton.PersistentNetObjects.Single());
+        Assert.Equal("DontDestroyOnLoad", second.gameObject.scene.name);
+
+        // Jobs queued from other threads while the frame loop runs them all run, once each.
+        object worker = typeof(NetClientData).Assembly.GetType("MainThreadWorker").GetField("Uworker", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+        MethodInfo addJob = worker.GetType().GetMethod("AddJob", BindingFlags.Instance | BindingFlags.NonPublic);
+        int ran = 0;
+        Task adders = Task.WhenAll(Enumerable.Range(0, 4).Select(_ => Task.Run(() =>
+        {
+            for (int i = 0; i < 25000; i++) addJob.Invoke(worker, new object[] { (Action)(() => ran++) });
+        })));
+        MethodInfo update = worker.GetType().GetMethod("Update", BindingFlags.Instance | BindingFlags.NonPublic);
+        while (!adders.IsCompleted) update.Invoke(worker, null);
+        update.Invoke(worker, null);
+        Assert.Equal(100000, ran);
 
         Click("Reset");
         Engine.Frame();
