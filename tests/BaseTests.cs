@@ -83,6 +83,14 @@ public class BaseTests : PlayTest
         Assert.True(observer.isGUIWindowOpened);
         Assert.Equal("1", room.GetComponent<Animator>().CurrentState);
         Assert.Null(Game.Find("Prompt"));
+
+        // Escape over the open window shows the menu and keeps movement stopped.
+        Engine.PressKey(KeyCode.Escape);
+        Engine.Frame();
+        Assert.NotNull(Game.Find("OfflineMenu"));
+        Assert.True(observer.isGUIWindowOpened);
+        Engine.PressKey(KeyCode.Escape);
+        Engine.Frame();
         Engine.PressKey(KeyCode.E);
         Engine.Frame();
         Assert.False(observer.isGUIWindowOpened);

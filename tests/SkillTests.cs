@@ -56,11 +56,16 @@ public class SkillTests : PlayTest
     {
         Click("Pilot");
         Click("Basic Piloting");
+        // The start is stamped with the time service's time at the click, not an earlier fetch's.
+        Engine.RunFor(1f);
+        DateTime clicked = DateTime.UtcNow;
+        clicked = clicked.AddTicks(-(clicked.Ticks % TimeSpan.TicksPerSecond));
         Click("UpgradeSkill");
         PlayerSkill skill = Skill("Basic Piloting");
         PBSkillTrainingPanel training = Find<PBSkillTrainingPanel>();
         Assert.Same(skill, training.myFocus);
         Until(() => skill.upgradeStartTime != default(DateTime));
+        Assert.True(skill.upgradeStartTime >= clicked, skill.upgradeStartTime + " < " + clicked);
         Assert.Equal(3, (skill.upgradeFinishTime - skill.upgradeStartTime).TotalSeconds);
         Assert.StartsWith("Upgrade finishes at: ", Game.Find("TrainingEnd").GetComponent<Text>().text);
         Engine.RunFor(1f);
@@ -71,6 +76,14 @@ public class SkillTests : PlayTest
         Click("UpgradeSkill");
         Assert.StartsWith("Skill is already being trained!", ErrorText);
         Assert.Equal(default(DateTime), Skill("Evasive Maneuvers").upgradeStartTime);
+
+        // A request whose own copy of the skill shows no training starts nothing: the stored skill trains.
+        PlayerSkill copy = ScriptableObject.CreateInstance<PlayerSkill>();
+        copy.ownerID = "P1";
+        copy.skillName = "Basic Piloting";
+        NetSkillUpdater.SkillUpdateInstance.AuthenticeSkillUpdate(m_Research, copy);
+        Engine.RunFor(0.5f);
+        Assert.Single(Engine.Logs, l => l == "Made a new upgrade struct!");
 
         Until(() => skill.currentLevel == 1);
         Assert.Equal(default(DateTime), skill.upgradeStartTime);
@@ -107,6 +120,8 @@ public class SkillTests : PlayTest
         Collection("userskills").InsertOne(SignInAndLoadTests.SkillDocument("P1", "Haggling", "0", "", ""));
         var start = new SkillUpgradeStart { PlayerID = "P1", SkillName = "Haggling", NewUpgradeStart = DateTime.Now, NewUpgradeFinish = DateTime.Now.AddSeconds(3) };
         NetClientData.ClientDB.AddSkillUpgradeToQueue(start);
+        NetClientData.ClientDB.AddSkillUpgradeToQueue(new SkillUpgradeStart { PlayerID = "P1", SkillName = "Unknown Skill", NewUpgradeStart = DateTime.Now, NewUpgradeFinish = DateTime.Now.AddSeconds(3) });
+        NetClientData.ClientDB.AddSkillUpgradeToQueue(new SkillUpgradeStart { PlayerID = "P1", SkillName = "Astrometrics", NewUpgradeStart = DateTime.Now, NewUpgradeFinish = DateTime.Now.AddSeconds(3) });
         NetClientData.ClientDB.AddSkillUpgradeFinishedToQueue(new SkillUpgradeFinish { PlayerID = "P1", SkillName = "Astrometrics", NewLevel = 1 });
         NetClientData.ClientDB.AddSkillUpgradeFinishedToQueue(new SkillUpgradeFinish { PlayerID = "P1", SkillName = "Haggling", NewLevel = 1 });
 
@@ -120,6 +135,10 @@ public class SkillTests : PlayTest
         Assert.Equal("Astrometrics", NetClientData.ClientDB.finishSkillUpgradeQueue.Single().SkillName);
         Assert.Equal("1", Stored("userskills").Single()["currentlevel"].AsString);
         Assert.Equal(start.NewUpgradeStart, Skill("Haggling").upgradeStartTime);
+
+        // The start for a skill outside the catalogue went to the tail, so the one behind it was saved.
+        Until(() => Stored("userskills").Count == 2);
+        Assert.Equal("Unknown Skill", NetClientData.ClientDB.startSkillUpgradeQueue.Single().SkillName);
         Assert.DoesNotContain(Engine.Logs, l => l.StartsWith("Exception"));
     }
 }
