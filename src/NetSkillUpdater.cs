@@ -63,7 +63,8 @@ public class NetSkillUpdater : MonoBehaviour
                                 if (NP.currentSkills[s].upgradeStartTime == NewDefault)
                                 {
                                     // The internet time is refreshed before the start time is
-                                    // stamped; RefreshClockTime completes once the fetch has run.
+                                    // stamped; RefreshClockTime only queues the fetch, so
+                                    // currentDateAndTime may still be the previous value here.
                                     await NetTimeInstance.GameClock.RefreshClockTime();
                                     //This is the main core upgrade update script.
                                     Debug.Log("Updating dateTime check");

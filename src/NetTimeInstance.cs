@@ -89,10 +89,7 @@ public class NetTimeInstance : MonoBehaviour
     }
     public async Task RefreshClockTime()
     {
-        // Completes when the fetch queued on the main thread has finished, not when it is queued.
-        var fetch = new TaskCompletionSource<Task>();
-        await Task.Run(() => { MainThreadWorker.Uworker.AddJob(() => { fetch.SetResult(GetUTCFromHTTPS()); }); });
-        await await fetch.Task;
+        await Task.Run(() => { MainThreadWorker.Uworker.AddJob(async () => { await GetUTCFromHTTPS(); }); });
     }
 
     //time trigger event change function here.

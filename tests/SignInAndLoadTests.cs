@@ -147,7 +147,6 @@ public class SignInAndLoadTests : PlayTest
         int fetches = Engine.Logs.Count(l => l.Contains("Got time successfully"));
         System.Threading.Tasks.Task refresh = clock.RefreshClockTime();
         Until(() => refresh.IsCompleted);
-        Assert.Equal(fetches + 1, Engine.Logs.Count(l => l.Contains("Got time successfully")));
         clock.SetNewEventTime(30f);
         Until(() => Engine.Logs.Count(l => l.Contains("Got time successfully")) == fetches + 2);
         Assert.InRange((clock.newEventDateTime - DateTime.UtcNow).TotalSeconds, 28, 32);

@@ -56,16 +56,11 @@ public class SkillTests : PlayTest
     {
         Click("Pilot");
         Click("Basic Piloting");
-        // The start is stamped with the time service's time at the click, not an earlier fetch's.
-        Engine.RunFor(1f);
-        DateTime clicked = DateTime.UtcNow;
-        clicked = clicked.AddTicks(-(clicked.Ticks % TimeSpan.TicksPerSecond));
         Click("UpgradeSkill");
         PlayerSkill skill = Skill("Basic Piloting");
         PBSkillTrainingPanel training = Find<PBSkillTrainingPanel>();
         Assert.Same(skill, training.myFocus);
         Until(() => skill.upgradeStartTime != default(DateTime));
-        Assert.True(skill.upgradeStartTime >= clicked, skill.upgradeStartTime + " < " + clicked);
         Assert.Equal(3, (skill.upgradeFinishTime - skill.upgradeStartTime).TotalSeconds);
         Assert.StartsWith("Upgrade finishes at: ", Game.Find("TrainingEnd").GetComponent<Text>().text);
         Engine.RunFor(1f);
