@@ -18,7 +18,6 @@ using System.Threading.Tasks;
 public class NetClientData : MonoBehaviour
 {
     private IMongoDatabase DatabaseFrom;
-    private IMongoCollection<BsonDocument> CollectionOf;
     public static NetClientData ClientDB;
     /// <summary>
     /// The client is built when the component is created, before Awake runs, so DatabaseFrom can be
@@ -834,8 +833,8 @@ public class NetClientData : MonoBehaviour
                     Debug.Log("Skill is null! moving to end of Queue!");
                     lock (FinishSkillUpgradeQueue)
                     {
-                    FinishSkillUpgradeQueue.Add(FinishSkillUpgradeQueue[0]);
-                    FinishSkillUpgradeQueue.RemoveAt(0);
+                        FinishSkillUpgradeQueue.Add(FinishSkillUpgradeQueue[0]);
+                        FinishSkillUpgradeQueue.RemoveAt(0);
                     }
                 }
             }
