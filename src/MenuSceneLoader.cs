@@ -13,7 +13,7 @@ public class MenuSceneLoader : MonoBehaviour
         if (m_Go == null)
         {
             // Create the Menu
-            m_Go = (GameObject)Instantiate(menuUI);
+            m_Go = Instantiate(menuUI);
         }
         
     }

@@ -54,8 +54,8 @@ public class PBSkillTrainingPanel : MonoBehaviour
         {
             // Progress is the elapsed fraction of the span. For a span of 100 s with 25 s left,
             // the slider shows 0.75. A zero-length span divides by zero.
-            double fullMaxTime =  (double)(DupeFocusF - DupeFocusS).TotalSeconds ;
-            double currentTime = (double)(DupeFocusF - PanelCurrent()).TotalSeconds ;
+            double fullMaxTime =  (DupeFocusF - DupeFocusS).TotalSeconds ;
+            double currentTime = (DupeFocusF - PanelCurrent()).TotalSeconds ;
             UpgradeTimeVal.value =  (float)((fullMaxTime - currentTime) / fullMaxTime);
             // Finishing sends one level-up request and then clears the focus, so the same skill is
             // not sent twice.
@@ -118,7 +118,7 @@ public class PBSkillTrainingPanel : MonoBehaviour
     /// </summary>
     public DateTime PanelCurrent() 
     {
-        return currentDT.AddSeconds((double)Time.time);
+        return currentDT.AddSeconds(Time.time);
     }
 
     /// <summary>
@@ -138,10 +138,10 @@ public class PBSkillTrainingPanel : MonoBehaviour
             SkillLv--;
         }
         Debug.Log("Client: Seconds Added are, " + secondsToAdd);
-        DupeFocusF = DupeFocusS.AddSeconds((double)secondsToAdd);
+        DupeFocusF = DupeFocusS.AddSeconds(secondsToAdd);
 
-        StartOfUpgrade.text = "Upgrade start time: " + (DupeFocusS).ToString();
-        EndOfUpgrade.text = "Upgrade finishes at: " + (DupeFocusF).ToString();
+        StartOfUpgrade.text = "Upgrade start time: " + DupeFocusS.ToString();
+        EndOfUpgrade.text = "Upgrade finishes at: " + DupeFocusF.ToString();
     }
 
     public void SendOutLevelUpRequest() 
