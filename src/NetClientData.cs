@@ -190,7 +190,6 @@ public class NetClientData : MonoBehaviour
                     NetPremiumStats.rhodiumVaultAmmount = float.Parse(doc.GetValue("Rhodium").AsString);
 
                     TempStatContainer[IDcheck] = NetPremiumStats;
-                    NetPremiumStats = new PlayerAccountAndPremiumStats();
                 }
             } 
         }
@@ -268,7 +267,6 @@ public class NetClientData : MonoBehaviour
                         NewProfile.currentSkills.Add(skill);
                     }
                 }
-                NewProfile.premimDetails = new PlayerAccountAndPremiumStats();
                 // The profile takes the stats that FetchAccountData stored for this player's ID.
                 NewProfile.premimDetails = TempStatContainer[newID];
                 OnlineUsers.Add(NewProfile);
@@ -329,17 +327,9 @@ public class NetClientData : MonoBehaviour
             var AllGameSkillslook = CollectionOf.FindAsync(new BsonDocument());
             var AllGameSkilsFound = await AllGameSkillslook;
 
-            float timeTaken = 0.0f + Time.deltaTime;
-
-            
-            
             foreach (BsonDocument GameSkill in AllGameSkilsFound.ToList())
             {
-                object dotnetObj = BsonTypeMapper.MapToDotNetValue(GameSkill);
                 GameSkillsBulkData.Add(GameSkill);
-                var FullDataToString = GameSkill.GetValue("skillname").AsString;
-                
-
             }
         }
        
@@ -493,11 +483,6 @@ public class NetClientData : MonoBehaviour
 
                         float baseMultiplier = float.Parse(GameSkill.GetValue("skillmultiplier").AsString);
                         float baseUptime = float.Parse(GameSkill.GetValue("skillupgradebasetime").AsString);
-
-                        string type = GameSkill.GetValue("skilltype").AsString;
-
-                        
-                        
 
                         //discoveryRequired
                         bool newAbilityUnlocked = false;
@@ -726,7 +711,7 @@ public class NetClientData : MonoBehaviour
 
                     // UpdateMany applies the change to every document matching owner and skill
                     // name, including duplicates.
-                    var UpdateSkillStart = CollectionOf.UpdateMany(FilterDef, UpdateFilters);
+                    CollectionOf.UpdateMany(FilterDef, UpdateFilters);
 
                     lock (StartSkillUpgradeQueue) StartSkillUpgradeQueue.RemoveAt(0);
                 }
@@ -822,7 +807,7 @@ public class NetClientData : MonoBehaviour
                                                      .Set("upgradefinishtime", "")
                                                      .Set("currentlevel", FinishSkillUpgradeQueue[0].NewLevel.ToString());
 
-                    var UpdateSkillStart = CollectionOf.UpdateMany(FilterDef, UpdateFilters);
+                    CollectionOf.UpdateMany(FilterDef, UpdateFilters);
 
                     lock (FinishSkillUpgradeQueue) FinishSkillUpgradeQueue.RemoveAt(0);
                 }

@@ -43,8 +43,7 @@ public class NetSkillUpdater : MonoBehaviour
 
         // A default DateTime is the marker for "no upgrade started", so only a skill whose stored
         // start time on the profile still equals it can begin training.
-        DateTime NewDefault;
-        NewDefault = new DateTime();
+        DateTime NewDefault = new DateTime();
         // The search over online users runs on a worker thread, but the matching work is queued
         // back to the main thread because it touches Unity objects and the clock.
         await Task.Run(() =>
@@ -83,9 +82,7 @@ public class NetSkillUpdater : MonoBehaviour
                                         CalcRepeater -= 1;
                                     }
                                     Debug.Log("Calculated value is," + newCalc);
-                                    SkillUpgradeStart newUpgradeStart;
-                                    
-                                    newUpgradeStart = new SkillUpgradeStart();
+                                    SkillUpgradeStart newUpgradeStart = new SkillUpgradeStart();
                                     newUpgradeStart.PlayerID = NP.currentSkills[s].ownerID;
                                     newUpgradeStart.SkillName = NP.currentSkills[s].skillName;
 
@@ -125,9 +122,6 @@ public class NetSkillUpdater : MonoBehaviour
                                     Debug.Log("Made a new upgrade struct!");
                                     Debug.Log("Time logged was, " + NetTimeInstance.GameClock.currentDateAndTime);
                                     Debug.Log("Upgrade sould finish at, " + newUpgradeStart.NewUpgradeFinish);
-                                    // Drops the local reference only; the queued request already
-                                    // holds its own values.
-                                    newUpgradeStart = new SkillUpgradeStart();
                                 }
                             }
                         }
@@ -144,7 +138,7 @@ public class NetSkillUpdater : MonoBehaviour
     public async void AuthenticateSkillUpgradeFinish(object Source, PlayerSkill requestSkill)
     {
         NetClientData profileData = GetComponent<NetClientData>();
-        Task A = Task.Run(() =>
+        await Task.Run(() =>
         {
             foreach (NetPlayerProfile NP in profileData.onlineUsers)
             {
@@ -168,8 +162,7 @@ public class NetSkillUpdater : MonoBehaviour
                                     && NP.currentSkills[s].upgradeFinishTime == requestSkill.upgradeFinishTime) 
                                 {
                                     Debug.Log("2");
-                                    SkillUpgradeFinish NewSkillFinish;
-                                    NewSkillFinish = new SkillUpgradeFinish();
+                                    SkillUpgradeFinish NewSkillFinish = new SkillUpgradeFinish();
                                     NewSkillFinish.PlayerID = NP.currentSkills[s].ownerID;
                                     NewSkillFinish.SkillName = NP.currentSkills[s].skillName;
                                     // Only the new level is queued here; the profile's
@@ -206,7 +199,6 @@ public class NetSkillUpdater : MonoBehaviour
                 });
             }
         });
-        await A;
     }
 
 }

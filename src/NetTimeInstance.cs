@@ -68,8 +68,7 @@ public class NetTimeInstance : MonoBehaviour
             {
                // Example: fetched 12:00:10 with Time.time 10 gives a base of 12:00:00; later
                // adding Time.time restores the current UTC.
-               DateTime Subtraction = CurrentDateAndTime.AddSeconds(-Time.time);
-               ServerCurrentUTC = Subtraction;
+               ServerCurrentUTC = CurrentDateAndTime.AddSeconds(-Time.time);
                StartTimeSet = true;
                Debug.Log("Time of server grab is, " + ServerCurrentUTC);
             }
@@ -84,8 +83,7 @@ public class NetTimeInstance : MonoBehaviour
     public DateTime ServerUTCCurrent() 
     {
         // Stays default plus Time.time until a first fetch succeeds.
-        DateTime T = ServerCurrentUTC.AddSeconds(Time.time);
-        return T;
+        return ServerCurrentUTC.AddSeconds(Time.time);
     }
     public async Task RefreshClockTime()
     {

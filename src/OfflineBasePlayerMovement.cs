@@ -78,17 +78,6 @@ public class OfflineBasePlayerMovement : MonoBehaviour
 
             playerMove = transform.TransformDirection(playerMove);
 
-
-            Vector3 playerForward = new Vector3(ForwardMove, 0, 0);
-            playerForward = transform.TransformDirection(playerForward);
-
-
-
-            Vector3 playerSlide = new Vector3(0, 0, SideMove);
-            playerSlide = transform.TransformDirection(playerSlide);
-
-
-
             transform.Translate(playerMove * MoveSpeed * Time.deltaTime);
 
         }
@@ -107,7 +96,6 @@ public class OfflineBasePlayerMovement : MonoBehaviour
     {
         float MousePosHorizontal = Input.GetAxis("Mouse X") * mouseSensativity;
         float MousePosVertical = Input.GetAxis("Mouse Y") * mouseSensativity;
-        float addedRotation = MousePosHorizontal;
         Vector3 movingCamera = myCamera.transform.rotation.eulerAngles;
         Vector3 movingPlayer = transform.rotation.eulerAngles;
         // 90------60
@@ -128,10 +116,10 @@ public class OfflineBasePlayerMovement : MonoBehaviour
         // Subtracting means moving the mouse up lowers the angle and tilts the view up.
         movingCamera.x -= MousePosVertical * Time.deltaTime;
         movingCamera.z = 0;
-        movingCamera.y += addedRotation * Time.deltaTime;
+        movingCamera.y += MousePosHorizontal * Time.deltaTime;
         movingPlayer.x = 0;
         movingPlayer.z = 0;
-        movingPlayer.y += addedRotation * Time.deltaTime;
+        movingPlayer.y += MousePosHorizontal * Time.deltaTime;
         myCamera.transform.rotation = Quaternion.Euler(movingCamera);
         transform.rotation = Quaternion.Euler(movingPlayer);
         

@@ -27,8 +27,7 @@ public class PBErrorGenManager : MonoBehaviour
     /// </summary>
     public void playError(int index, string Errormessage) 
     {
-        string numStrinIndex = index.ToString();
-        ErrorGenAnim.Play(numStrinIndex);
+        ErrorGenAnim.Play(index.ToString());
         ErrorGenTxt.text = Errormessage;
     }
 }

@@ -46,8 +46,7 @@ public class SCOLoaderCS : MonoBehaviour
 
     private void GetLoadBarFill()
     {
-        float FilLoad = current / maximum;
-        LoadBar.fillAmount = FilLoad;
+        LoadBar.fillAmount = current / maximum;
     }
 
     // Update is called once per frame
@@ -246,8 +245,7 @@ public class SCOLoaderCS : MonoBehaviour
 
         if (HandleSceneChangeHierarchy(oldScene, newScene))
         {
-            GameObject TargetObject = Ttarget.gameObject;
-            SceneManager.MoveGameObjectToScene(TargetObject, newScene);
+            SceneManager.MoveGameObjectToScene(Ttarget.gameObject, newScene);
             SceneManager.SetActiveScene(newScene);
         }
     }
