@@ -198,8 +198,8 @@ public class NetClientData : MonoBehaviour
             Debug.Log("Running null check");
             // Creating an account requires source to be a GameObject carrying Player_Credentials,
             // because the username comes from there.
-            GameObject sourceequest = source as GameObject;
-            Player_Credentials SourcePC = sourceequest.GetComponent<Player_Credentials>();
+            GameObject sourceObject = source as GameObject;
+            Player_Credentials SourcePC = sourceObject.GetComponent<Player_Credentials>();
             //user document constructed
             var NewPlayerProfile = new BsonDocument{
                     {"playerid", IDcheck },
@@ -769,23 +769,23 @@ public class NetClientData : MonoBehaviour
                 var exists = await CollectionOf.Find(FilterDef).AnyAsync();
                 var DBElementFound = await DBElementSearch;
 
-                var start = FinishSkillUpgradeQueue[0];
+                var finish = FinishSkillUpgradeQueue[0];
                 MainThreadWorker.Uworker.AddJob(() =>
                 {
                     //update local document for current players
                     foreach (NetPlayerProfile player in OnlineUsers)
                     {
-                        if (player.playerID == start.PlayerID)
+                        if (player.playerID == finish.PlayerID)
                         {
                             for (int skill = 0; skill < player.currentSkills.Count; skill++)
                             {
-                                if (player.currentSkills[skill].skillName == start.SkillName)
+                                if (player.currentSkills[skill].skillName == finish.SkillName)
                                 {
                                     GameObject targetedObj = player.instanceToken as GameObject;
                                     PlayerSkillSheet playerSkills = targetedObj.GetComponent<PlayerSkillSheet>();
                                     foreach (PlayerSkill skillI in playerSkills.mySkills)
                                     {
-                                        if (skillI.skillName == start.SkillName)
+                                        if (skillI.skillName == finish.SkillName)
                                         {
                                             break;
                                         }

@@ -71,17 +71,17 @@ public class NetSkillUpdater : MonoBehaviour
                                     // basicUpgradeTime * (1 + skillMultiplier)^level. Example:
                                     // base 60 s, multiplier 0.5, level 2 gives 60 -> 90 -> 135 s.
                                     // Level 0 leaves the base time unchanged.
-                                    float CalcRepeater = NP.currentSkills[s].currentLevel;
+                                    float levelsLeft = NP.currentSkills[s].currentLevel;
                                     Debug.Log("Current level on netprofile is, " + NP.currentSkills[s].currentLevel);
-                                    float freshCalc = NP.currentSkills[s].skillMultiplier;
-                                    float newCalc = NP.currentSkills[s].basicUpgradeTime;
-                                    while (CalcRepeater > 0)
+                                    float levelMultiplier = NP.currentSkills[s].skillMultiplier;
+                                    float upgradeSeconds = NP.currentSkills[s].basicUpgradeTime;
+                                    while (levelsLeft > 0)
                                     {
                                         Debug.Log("Multiplier is being added!");
-                                        newCalc = newCalc + (newCalc * freshCalc);
-                                        CalcRepeater -= 1;
+                                        upgradeSeconds = upgradeSeconds + (upgradeSeconds * levelMultiplier);
+                                        levelsLeft -= 1;
                                     }
-                                    Debug.Log("Calculated value is," + newCalc);
+                                    Debug.Log("Calculated value is," + upgradeSeconds);
                                     SkillUpgradeStart newUpgradeStart = new SkillUpgradeStart();
                                     newUpgradeStart.PlayerID = NP.currentSkills[s].ownerID;
                                     newUpgradeStart.SkillName = NP.currentSkills[s].skillName;
@@ -89,7 +89,7 @@ public class NetSkillUpdater : MonoBehaviour
                                     newUpgradeStart.NewUpgradeStart = NetTimeInstance.GameClock.currentDateAndTime;
                                     // The finish time is the start time plus the computed seconds,
                                     // so the finish check later compares against this exact value.
-                                    newUpgradeStart.NewUpgradeFinish = newUpgradeStart.NewUpgradeStart.AddSeconds(newCalc);
+                                    newUpgradeStart.NewUpgradeFinish = newUpgradeStart.NewUpgradeStart.AddSeconds(upgradeSeconds);
 
                                     //Call the client database to add the appropriate queing to 
                                     //skill requests for specific skills, as well as update the 

@@ -60,9 +60,9 @@ public class NetworkSingleton : MonoBehaviour
         // leading zeros.
         int tempRandomNumber = UnityEngine.Random.Range(0, 9999);
         int TempRandomLetter = 0;
-        int AlphabetLength = 4;
+        int IDLetterCount = 4;
         String[] Alphabet = "A,B,C,D,E,F,G,H,I,J,K,L,M,N,O,P,Q,R,S,T,U,V,W,U,X,Y,Z".Split(',');
-        for (int i = 0; i < AlphabetLength; i++)
+        for (int i = 0; i < IDLetterCount; i++)
         {
             // Picks indices 1 to 22 only, so the first and last entries of the list are never
             // chosen.

@@ -64,9 +64,9 @@ public class PlayerBaseManagement : MonoBehaviour
     {
         if (Owner == null) 
         {
-            GameObject TempTest = GameObject.FindGameObjectWithTag("PlayerPanel");
-            Owner = TempTest;
-            myBaseObjectList.AssignAll("123abc", TempTest);
+            GameObject PlayerPanelObject = GameObject.FindGameObjectWithTag("PlayerPanel");
+            Owner = PlayerPanelObject;
+            myBaseObjectList.AssignAll("123abc", PlayerPanelObject);
         }
 
         foreach (BaseRoom roomIter in myBaseObjectList.roomList) 
@@ -78,14 +78,14 @@ public class PlayerBaseManagement : MonoBehaviour
             
             // new GameObject creates a scene object, which is then cloned. The template is
             // destroyed afterwards so only the clone remains.
-            GameObject RoomInitiator = new GameObject();
-            GameObject ObjectInitial = GameObject.Instantiate(RoomInitiator, BaseRoomsParent.transform);
+            GameObject RoomTemplate = new GameObject();
+            GameObject RoomObject = GameObject.Instantiate(RoomTemplate, BaseRoomsParent.transform);
             
-            ObjectInitial.transform.SetParent(BaseRoomsParent.transform);
+            RoomObject.transform.SetParent(BaseRoomsParent.transform);
             System.Type bType = System.Type.GetType(RoomTypeStr);
-            ObjectInitial.AddComponent(bType);
+            RoomObject.AddComponent(bType);
 
-            GameObject.Destroy(RoomInitiator);
+            GameObject.Destroy(RoomTemplate);
 
             // Rooms loaded without an owner get the base's owner.
             if (roomIter.owner == null) 
@@ -95,7 +95,7 @@ public class PlayerBaseManagement : MonoBehaviour
             
 
             // This assumes every XManager class derives from RoomManager.
-            RoomManager RMref = ObjectInitial.GetComponent<RoomManager>();
+            RoomManager RMref = RoomObject.GetComponent<RoomManager>();
             RMref.populateRoom(roomIter);
 
             Debug.Log("Room populated");
@@ -118,13 +118,13 @@ public class PlayerBaseManagement : MonoBehaviour
         // made per prefab, because of the break at the end.
         foreach (GameObject uiContainer in UIPrefabList) 
         {
-            PBRoomManager castOvreride = uiContainer.GetComponent<PBRoomManager>();
+            PBRoomManager panelRoomManager = uiContainer.GetComponent<PBRoomManager>();
 
             
 
             for (int i = 0; i < myBaseObjectList.roomList.Count; i++)
             { 
-                if (myBaseObjectList.roomList[i].roomType == castOvreride.roomType)
+                if (myBaseObjectList.roomList[i].roomType == panelRoomManager.roomType)
                 {
                     
 
@@ -159,9 +159,9 @@ public class PlayerBaseManagement : MonoBehaviour
                             {
                                 
                                 
-                                RLMasterSkillMenuManager PreProcessInitalizer = insAsChild.GetComponent<RLMasterSkillMenuManager>();
-                                PreProcessInitalizer.iInitilize(roomIter.GetComponent<ResearchLibraryManager>());
-                                PreProcessInitalizer.createSkillTypeMenu();
+                                RLMasterSkillMenuManager SkillMenuManager = insAsChild.GetComponent<RLMasterSkillMenuManager>();
+                                SkillMenuManager.iInitilize(roomIter.GetComponent<ResearchLibraryManager>());
+                                SkillMenuManager.createSkillTypeMenu();
                                 break;
                             }
 

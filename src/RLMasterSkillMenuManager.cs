@@ -65,11 +65,11 @@ public class RLMasterSkillMenuManager : MonoBehaviour
     {
        // One collection per SkillType name; empty types are left out, so a type with no skills
        // gets no menu button.
-       foreach (string VARIABLE in Enum.GetNames(typeof(SkillType)))
+       foreach (string typeName in Enum.GetNames(typeof(SkillType)))
        {
-           Debug.Log("ST is = to," + VARIABLE);
+           Debug.Log("ST is = to," + typeName);
            SkillCollection newType = new SkillCollection();
-           newType.skillType = (SkillType)Enum.Parse(typeof(SkillType), VARIABLE);
+           newType.skillType = (SkillType)Enum.Parse(typeof(SkillType), typeName);
            newType.SkillsOfType = new List<PlayerSkill>();
            for (int i = 0; i < RLmanagement.preloadPlaySkillList.Count;i++)
            {
@@ -86,7 +86,7 @@ public class RLMasterSkillMenuManager : MonoBehaviour
                    Debug.Log("Adding skill to training panel, " + RLmanagement.preloadPlaySkillList[i].skillName);
                }
                if (RLmanagement.preloadPlaySkillList[i].skillType.ToString()
-                    == VARIABLE)
+                    == typeName)
                {
                    newType.SkillsOfType.Add(RLmanagement.preloadPlaySkillList[i]);
                    Debug.Log("Added skill, " + RLmanagement.preloadPlaySkillList[i].skillName);

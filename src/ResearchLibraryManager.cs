@@ -66,9 +66,9 @@ public class ResearchLibraryManager : RoomManager
 
                     // The owner must carry a PlayerSkillSheet. The list is shared by reference,
                     // not copied.
-                    PlayerSkillSheet localCastRef = OwnerContainerGameO.GetComponent<PlayerSkillSheet>();
+                    PlayerSkillSheet ownerSkillSheet = OwnerContainerGameO.GetComponent<PlayerSkillSheet>();
 
-                    PreloadPlaySkillList = localCastRef.mySkills;
+                    PreloadPlaySkillList = ownerSkillSheet.mySkills;
 
                 }
             }
