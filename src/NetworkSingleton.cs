@@ -16,9 +16,7 @@ public class NetworkSingleton : MonoBehaviour
 
     public string myID
     {
-        // The getter also writes the backing property path back into itself before returning the
-        // shared ID.
-        get => myID = MyID;
+        get => MyID;
         set => MyID = value;
     }
 
