@@ -94,8 +94,8 @@ public class OfflineBasePlayerMovement : MonoBehaviour
     /// </summary>
     void RotateToMouse()
     {
-        float MousePosHorizontal = Input.GetAxis("Mouse X") * mouseSensativity;
-        float MousePosVertical = Input.GetAxis("Mouse Y") * mouseSensativity;
+        float addedYaw = Input.GetAxis("Mouse X") * mouseSensativity;
+        float addedPitch = Input.GetAxis("Mouse Y") * mouseSensativity;
         Vector3 movingCamera = myCamera.transform.rotation.eulerAngles;
         Vector3 movingPlayer = transform.rotation.eulerAngles;
         // 90------60
@@ -114,12 +114,12 @@ public class OfflineBasePlayerMovement : MonoBehaviour
             movingCamera.x = -50;
         }
         // Subtracting means moving the mouse up lowers the angle and tilts the view up.
-        movingCamera.x -= MousePosVertical * Time.deltaTime;
+        movingCamera.x -= addedPitch * Time.deltaTime;
         movingCamera.z = 0;
-        movingCamera.y += MousePosHorizontal * Time.deltaTime;
+        movingCamera.y += addedYaw * Time.deltaTime;
         movingPlayer.x = 0;
         movingPlayer.z = 0;
-        movingPlayer.y += MousePosHorizontal * Time.deltaTime;
+        movingPlayer.y += addedYaw * Time.deltaTime;
         myCamera.transform.rotation = Quaternion.Euler(movingCamera);
         transform.rotation = Quaternion.Euler(movingPlayer);
         
