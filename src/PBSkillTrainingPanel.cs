@@ -24,8 +24,8 @@ public class PBSkillTrainingPanel : MonoBehaviour
 
     private DateTime refereceTime;
 
-    private DateTime DupeFocusS;
-    private DateTime DupeFocusF;
+    private DateTime FocusStart;
+    private DateTime FocusFinish;
     private TimeSpan SpanOf;
 
     [SerializeField]
@@ -54,12 +54,12 @@ public class PBSkillTrainingPanel : MonoBehaviour
         {
             // Progress is the elapsed fraction of the span. For a span of 100 s with 25 s left,
             // the slider shows 0.75. A zero-length span divides by zero.
-            double fullMaxTime =  (DupeFocusF - DupeFocusS).TotalSeconds ;
-            double currentTime = (DupeFocusF - PanelCurrent()).TotalSeconds ;
+            double fullMaxTime =  (FocusFinish - FocusStart).TotalSeconds ;
+            double currentTime = (FocusFinish - PanelCurrent()).TotalSeconds ;
             UpgradeTimeVal.value =  (float)((fullMaxTime - currentTime) / fullMaxTime);
             // Finishing sends one level-up request and then clears the focus, so the same skill is
             // not sent twice.
-            if (PanelCurrent() >= DupeFocusF ) 
+            if (PanelCurrent() >= FocusFinish ) 
             {
                 
                 myMaster.SendOutLevelUpRequest(myFocus);
@@ -79,8 +79,8 @@ public class PBSkillTrainingPanel : MonoBehaviour
         StartOfUpgrade.text = "Upgrade start time: " + myFocus.upgradeStartTime.ToString();
         EndOfUpgrade.text = "Upgrade finishes at: " + myFocus.upgradeFinishTime.ToString();
 
-        DupeFocusS = myFocus.upgradeStartTime;
-        DupeFocusF = myFocus.upgradeFinishTime;
+        FocusStart = myFocus.upgradeStartTime;
+        FocusFinish = myFocus.upgradeFinishTime;
 
         Debug.Log("Span of is," + SpanOf);
 
@@ -127,7 +127,7 @@ public class PBSkillTrainingPanel : MonoBehaviour
     /// </summary>
     public void ClentSetNewTrainingSkill() 
     {
-        DupeFocusS = PanelCurrent();
+        FocusStart = PanelCurrent();
         float secondsToAdd = myFocus.basicUpgradeTime;
 
         float SkillLv = myFocus.currentLevel;
@@ -138,10 +138,10 @@ public class PBSkillTrainingPanel : MonoBehaviour
             SkillLv--;
         }
         Debug.Log("Client: Seconds Added are, " + secondsToAdd);
-        DupeFocusF = DupeFocusS.AddSeconds(secondsToAdd);
+        FocusFinish = FocusStart.AddSeconds(secondsToAdd);
 
-        StartOfUpgrade.text = "Upgrade start time: " + DupeFocusS.ToString();
-        EndOfUpgrade.text = "Upgrade finishes at: " + DupeFocusF.ToString();
+        StartOfUpgrade.text = "Upgrade start time: " + FocusStart.ToString();
+        EndOfUpgrade.text = "Upgrade finishes at: " + FocusFinish.ToString();
     }
 
     public void SendOutLevelUpRequest() 

@@ -28,7 +28,7 @@ public class SCOLoaderCS : MonoBehaviour
     [SerializeField] Image LoadBar;
 
 
-    SCOLoadTicket LocalPlayer_;
+    SCOLoadTicket FullLoadTicket;
 
     public bool LoadAll = false;
     /// <summary>
@@ -80,7 +80,7 @@ public class SCOLoaderCS : MonoBehaviour
             // StrictLoadSceneChange clears LoadAll, so this handover runs once per load.
             if (LoadBar.fillAmount == 1)
             {
-                StrictLoadSceneChange(LocalPlayer_);
+                StrictLoadSceneChange(FullLoadTicket);
             }
         }
     }
@@ -139,10 +139,10 @@ public class SCOLoaderCS : MonoBehaviour
     /// <summary>
     /// Every tagged root is toggled here, not just the first.
     /// </summary>
-    private void StrictLoadSceneChange(SCOLoadTicket PlayerCredential)
+    private void StrictLoadSceneChange(SCOLoadTicket loadTicket)
     {
         Scene currentScene = SceneManager.GetSceneByName("SCOLoadScreen");
-        Scene DesiredScene = PlayerCredential.Fscene;
+        Scene DesiredScene = loadTicket.Fscene;
 
         GameObject[] rootObjects1 = currentScene.GetRootGameObjects();
 
@@ -165,7 +165,7 @@ public class SCOLoaderCS : MonoBehaviour
             }
         }
 
-        SceneManager.MoveGameObjectToScene(PlayerCredential.Tchange.gameObject, DesiredScene);
+        SceneManager.MoveGameObjectToScene(loadTicket.Tchange.gameObject, DesiredScene);
         Debug.Log("Scene change should of been handled!");
         // This runs after the move, so objects created from now on go to the destination scene.
         SceneManager.SetActiveScene(DesiredScene);
@@ -177,12 +177,12 @@ public class SCOLoaderCS : MonoBehaviour
     /// <summary>
     /// Nothing awaits this method. Update sees progress only through current.
     /// </summary>
-    public async void loadAllSCOLoad(object source, SCOLoadTicket newcredential)
+    public async void loadAllSCOLoad(object source, SCOLoadTicket newTicket)
     {
-        LocalPlayer_ = newcredential;
+        FullLoadTicket = newTicket;
         // This is set before loading starts so Update shows progress from the first frame.
         LoadAll = true;
-        StrictOnloadHierarchy(newcredential);
+        StrictOnloadHierarchy(newTicket);
         
 
         Debug.Log("1");
@@ -227,7 +227,7 @@ public class SCOLoaderCS : MonoBehaviour
         if (LoadBar.fillAmount == 1)
         {
             Debug.Log("fill ammount registered as 1");
-            StrictLoadSceneChange(newcredential);
+            StrictLoadSceneChange(newTicket);
             MyLoadscreenText.text = "";
             TaskingLoadTxt.text = "";
 
