@@ -706,12 +706,12 @@ public class NetClientData : MonoBehaviour
                     var UpdateBuilder = Builders<BsonDocument>.Update;
                     // Times are written with ToString() and read back as strings in
                     // ConstructGameSkills, so both sides must use the same text format.
-                    var UpdateFilters = UpdateBuilder.Set("upgradestarttime", StartSkillUpgradeQueue[0].NewUpgradeStart.ToString())
+                    var UpdateChanges = UpdateBuilder.Set("upgradestarttime", StartSkillUpgradeQueue[0].NewUpgradeStart.ToString())
                                                      .Set("upgradefinishtime", StartSkillUpgradeQueue[0].NewUpgradeFinish.ToString());
 
                     // UpdateMany applies the change to every document matching owner and skill
                     // name, including duplicates.
-                    CollectionOf.UpdateMany(FilterDef, UpdateFilters);
+                    CollectionOf.UpdateMany(FilterDef, UpdateChanges);
 
                     lock (StartSkillUpgradeQueue) StartSkillUpgradeQueue.RemoveAt(0);
                 }
@@ -803,11 +803,11 @@ public class NetClientData : MonoBehaviour
                     var UpdateBuilder = Builders<BsonDocument>.Update;
                     // Finishing clears both times to "", the same value a never-trained skill has,
                     // and stores the new level as a string. For example, NewLevel 4 gives "4".
-                    var UpdateFilters = UpdateBuilder.Set("upgradestarttime", "")
+                    var UpdateChanges = UpdateBuilder.Set("upgradestarttime", "")
                                                      .Set("upgradefinishtime", "")
                                                      .Set("currentlevel", FinishSkillUpgradeQueue[0].NewLevel.ToString());
 
-                    CollectionOf.UpdateMany(FilterDef, UpdateFilters);
+                    CollectionOf.UpdateMany(FilterDef, UpdateChanges);
 
                     lock (FinishSkillUpgradeQueue) FinishSkillUpgradeQueue.RemoveAt(0);
                 }
